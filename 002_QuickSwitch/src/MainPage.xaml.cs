@@ -146,7 +146,7 @@ namespace QuickSwitch
                         MessageBox.Show("磁贴已经存在：)");
                     break;
                 case "menuItemAirplaneMode":
-                    tile = ShellTile.ActiveTiles.FirstOrDefault(x => x.NavigationUri.ToString().Contains("AirPlaneModePage"));
+                    tile = ShellTile.ActiveTiles.FirstOrDefault(x => x.NavigationUri.ToString().Contains("AirplaneModePage"));
 
                     if (tile == null)
                     {
