@@ -1,6 +1,8 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.IsolatedStorage;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.Loader;
@@ -17,6 +19,52 @@ namespace QuickSwitch.Tests
     class Phone : AssemblyLoadContext
     {
         static readonly string[] fresh = { "Phone", "QuickSwitch", "DateUpdateScheduledTaskAgent", "WindowsPhone" };
+
+        public Phone()
+        {
+            // The phone's music: three songs, a, b and c.
+            Environment.SetEnvironmentVariable("PHONE_MUSIC", Path.Combine(AppContext.BaseDirectory, "Music"));
+        }
+
+        /// <summary>
+        /// The app's settings on this phone.
+        /// </summary>
+        public IDictionary Settings
+        {
+            get { return (IDictionary)Type("WindowsPhone", "System.IO.IsolatedStorage.IsolatedStorageSettings").GetProperty("ApplicationSettings").GetValue(null); }
+        }
+
+        /// <summary>
+        /// The agent's day, the day of the month last drawn into the date image.
+        /// </summary>
+        public int Day
+        {
+            get { return (int)Type("DateUpdateScheduledTaskAgent", "DateUpdateScheduledTaskAgent.ScheduledAgent").GetField("day").GetValue(null); }
+            set { Type("DateUpdateScheduledTaskAgent", "DateUpdateScheduledTaskAgent.ScheduledAgent").GetField("day").SetValue(null, value); }
+        }
+
+        /// <summary>
+        /// The lines of the date image in the app's isolated storage.
+        /// </summary>
+        public static string[] DateImage()
+        {
+            using (var store = IsolatedStorageFile.GetUserStoreForApplication())
+            using (var reader = new StreamReader(store.OpenFile("Shared/ShellContent/Tiles/datetime.jpg", FileMode.Open)))
+                return reader.ReadToEnd().Split('\n', StringSplitOptions.RemoveEmptyEntries);
+        }
+
+        /// <summary>
+        /// How many times the text was printed.
+        /// </summary>
+        public static int Count(string printed, string text)
+        {
+            return printed.Split(text).Length - 1;
+        }
+
+        Type Type(string assembly, string name)
+        {
+            return LoadFromAssemblyName(new AssemblyName(assembly)).GetType(name, true);
+        }
 
         protected override Assembly Load(AssemblyName name)
         {
