@@ -43,7 +43,7 @@ namespace Phone
             catch (Exception e)
             {
                 Console.WriteLine("[crash] " + e.GetBaseException().Message);
-                app.IsClosed = true;
+                app.Crash();
             }
         }
 

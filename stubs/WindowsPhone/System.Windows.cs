@@ -24,6 +24,16 @@ namespace System.Windows
             Resources = new Dictionary<object, object> { { "PhoneAccentBrush", new SolidColorBrush(new Color { A = 255, R = 27, G = 161, B = 226 }) } };
         }
 
+        /// <summary>
+        /// An exception escaped the app: the app hears of it, then closes.
+        /// </summary>
+        internal void Crash()
+        {
+            if (UnhandledException != null)
+                UnhandledException(this, new ApplicationUnhandledExceptionEventArgs());
+            IsClosed = true;
+        }
+
         internal void Close()
         {
             IsClosed = true;
