@@ -71,7 +71,7 @@ namespace Phone
                     return true;
                 case "tiles":
                     foreach (var pinned in ShellTile.ActiveTiles)
-                        Console.WriteLine(pinned.NavigationUri + " " + pinned.Title + " " + pinned.BackgroundImage);
+                        Console.WriteLine(pinned);
                     return true;
                 case "agent":
                     XElement agent = manifest.Descendants("BackgroundServiceAgent").First();

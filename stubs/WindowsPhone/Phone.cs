@@ -160,7 +160,15 @@ namespace Microsoft.Phone.Shell
             var standard = data as StandardTileData;
             Title = data.Title ?? Title;
             BackgroundImage = standard != null && standard.BackgroundImage != null ? standard.BackgroundImage : BackgroundImage;
-            Console.WriteLine("[tile] " + done + " " + NavigationUri + " " + Title + " " + BackgroundImage);
+            Console.WriteLine("[tile] " + done + " " + this);
+        }
+
+        /// <summary>
+        /// The tile as the start screen shows it: URI, title, background image.
+        /// </summary>
+        public override string ToString()
+        {
+            return NavigationUri + " " + Title + " " + BackgroundImage;
         }
     }
 
