@@ -39,8 +39,13 @@ namespace QuickSwitch.Tests
         /// </summary>
         public int Day
         {
-            get { return (int)Type("DateUpdateScheduledTaskAgent", "DateUpdateScheduledTaskAgent.ScheduledAgent").GetField("day").GetValue(null); }
-            set { Type("DateUpdateScheduledTaskAgent", "DateUpdateScheduledTaskAgent.ScheduledAgent").GetField("day").SetValue(null, value); }
+            get { return (int)DayField.GetValue(null); }
+            set { DayField.SetValue(null, value); }
+        }
+
+        FieldInfo DayField
+        {
+            get { return Type("DateUpdateScheduledTaskAgent", "DateUpdateScheduledTaskAgent.ScheduledAgent").GetField("day"); }
         }
 
         /// <summary>
