@@ -322,7 +322,8 @@ namespace QuickSwitch
         {
             if (MessageBox.Show("是否固定到主屏幕 :)", "", MessageBoxButton.OKCancel) == MessageBoxResult.OK)
             {
-                ShellTile tile = ShellTile.ActiveTiles.FirstOrDefault(x => x.NavigationUri.ToString().Contains("MusicControl"));
+                // Either form of the music tile counts, so one pinned while music played is found too.
+                ShellTile tile = ShellTile.ActiveTiles.FirstOrDefault(x => x.NavigationUri.ToString().Contains("MusicPage") && !x.NavigationUri.ToString().Contains("NextMusic"));
                 if (tile == null)
                 {
                     ShellTileData standardTileData;

@@ -27,10 +27,10 @@ namespace QuickSwitch.Tests
         {
             string printed = new Phone().Run("tap cMusic", "ok", "tap cMusic", "ok",
                 "start /NavigationPage/MusicPage.xaml?MusicControl=true", "unpin /NavigationPage/MusicPage.xaml?MusicControl=true",
-                "start", "tap cMusic", "ok", "tiles");
+                "start", "tap cMusic", "ok", "tap cMusic", "ok", "tiles");
 
             Assert.Contains("[tile] pinned /NavigationPage/MusicPage.xaml?MusicControl=true 打开 /Image/StartMusic.png\n", printed);
-            Assert.Contains("磁贴已经存在：)", printed);
+            Assert.Equal(2, Phone.Count(printed, "磁贴已经存在：)"));
             Assert.EndsWith("\n/NavigationPage/MusicPage.xaml 关闭 /Image/StopMusic.png\n", printed);
         }
 
