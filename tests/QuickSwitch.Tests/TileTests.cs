@@ -36,6 +36,10 @@ namespace QuickSwitch.Tests
             Assert.Matches("\\[tile\\] updated /NavigationPage/MusicPage.xaml\\?MusicControl=true 关闭 /Image/StopMusic.png\n\\[music\\] playing [abc]\n"
                 + "\\[music\\] playing [abc]\n\\[exit\\]\n"
                 + "\\[tile\\] updated /NavigationPage/MusicPage.xaml\\?MusicControl=true 打开 /Image/StartMusic.png\n\\[music\\] playing 00.mp3\n", printed);
+
+            printed = new Phone().Run("click menuItemNextMusic", "tap cMusic", "ok", "start /NavigationPage/MusicPage.xaml?MusicControl=true");
+
+            Assert.Contains("[tile] updated /NavigationPage/MusicPage.xaml?MusicControl=true 关闭 /Image/StopMusic.png\n", printed);
         }
 
         [Fact]

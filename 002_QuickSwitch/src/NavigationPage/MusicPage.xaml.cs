@@ -41,7 +41,7 @@ namespace QuickSwitch
                 // replaced by the bundled song.
                 if (MediaPlayer.State == MediaState.Playing)
                 {
-                    ShellTile tile = ShellTile.ActiveTiles.FirstOrDefault(x => x.NavigationUri.ToString().Contains("MusicPage"));
+                    ShellTile tile = ShellTile.ActiveTiles.FirstOrDefault(x => x.NavigationUri.ToString().Contains("MusicPage") && !x.NavigationUri.ToString().Contains("NextMusic"));
 
                     var data = new StandardTileData
                     {
@@ -66,7 +66,7 @@ namespace QuickSwitch
                 {
                     // When nothing plays, the tile shows the stop image and the whole library
                     // starts.
-                    ShellTile tile = ShellTile.ActiveTiles.FirstOrDefault(x => x.NavigationUri.ToString().Contains("MusicPage"));
+                    ShellTile tile = ShellTile.ActiveTiles.FirstOrDefault(x => x.NavigationUri.ToString().Contains("MusicPage") && !x.NavigationUri.ToString().Contains("NextMusic"));
 
                     var data = new StandardTileData
                     {
