@@ -100,6 +100,8 @@ namespace Microsoft.Xna.Framework.Media
 
         static void Play(List<Song> songs, int at)
         {
+            if (at < 0 || at >= songs.Count)
+                throw new ArgumentOutOfRangeException("index");
             queue = songs.ToList();
             index = at;
             Start();

@@ -1,3 +1,4 @@
+using System;
 using Xunit;
 
 namespace QuickSwitch.Tests
@@ -37,9 +38,12 @@ namespace QuickSwitch.Tests
                 + "\\[music\\] playing [abc]\n\\[exit\\]\n"
                 + "\\[tile\\] updated /NavigationPage/MusicPage.xaml\\?MusicControl=true 打开 /Image/StartMusic.png\n\\[music\\] playing 00.mp3\n", printed);
 
-            printed = new Phone().Run("click menuItemNextMusic", "tap cMusic", "ok", "start /NavigationPage/MusicPage.xaml?MusicControl=true");
+            // A phone with no music.
+            var phone = new Phone();
+            Environment.SetEnvironmentVariable("PHONE_MUSIC", null);
+            printed = phone.Run("click menuItemNextMusic", "tap cMusic", "ok", "start /NavigationPage/MusicPage.xaml?MusicControl=true");
 
-            Assert.Contains("[tile] updated /NavigationPage/MusicPage.xaml?MusicControl=true 关闭 /Image/StopMusic.png\n", printed);
+            Assert.EndsWith("[tile] updated /NavigationPage/MusicPage.xaml?MusicControl=true 关闭 /Image/StopMusic.png\n", printed);
         }
 
         [Fact]

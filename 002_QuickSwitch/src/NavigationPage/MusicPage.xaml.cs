@@ -78,9 +78,10 @@ namespace QuickSwitch
                     MediaLibrary mediaLibrary = new MediaLibrary();
                     MediaPlayer.IsShuffled = true;
                     MediaPlayer.IsRepeating = true;
-                    // Next(Count) gives a start index from 0 to Count-1; with an empty library
-                    // Count is 0, which Next accepts and returns 0.
-                    MediaPlayer.Play(mediaLibrary.Songs, App.ran.Next(mediaLibrary.Songs.Count));
+                    // Next(Count) gives a start index from 0 to Count-1; an empty library has no
+                    // song to start at, so nothing is played.
+                    if (mediaLibrary.Songs.Count > 0)
+                        MediaPlayer.Play(mediaLibrary.Songs, App.ran.Next(mediaLibrary.Songs.Count));
                 }
             }
             base.OnNavigatedTo(e);
