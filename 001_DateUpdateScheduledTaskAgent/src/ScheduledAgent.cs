@@ -4,6 +4,7 @@ namespace DateUpdateScheduledTaskAgent
     using System.Diagnostics;
     using System.IO;
     using System.IO.IsolatedStorage;
+    using System.Linq;
     using System.Windows;
     using System.Windows.Media.Imaging;
     using Microsoft.Phone.Scheduler;
@@ -58,10 +59,10 @@ namespace DateUpdateScheduledTaskAgent
             if (task.Name == "dateUpdate")
             {
                 UpdateTile();
-                // day starts at 0 and is only set inside CreateImage, which only runs from
-                // BackWork, so with day at 0 this condition never passes and no date image is
-                // drawn in this process.
-                if (DateTime.Now.Day != day && day != 0)
+                // day starts at 0 in each agent process, and the app sets it back to 0 when it
+                // deletes the date tile; at 0 the date image is drawn only while a date tile is
+                // pinned.
+                if (DateTime.Now.Day != day && (day != 0 || ShellTile.ActiveTiles.Any(x => x.NavigationUri.ToString().Contains("datetime"))))
                 {
                     BackWork();
                 }

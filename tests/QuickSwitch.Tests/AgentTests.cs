@@ -18,33 +18,37 @@ namespace QuickSwitch.Tests
         [Fact]
         public void AgentRedrawsTheDateTileWhenTheDayHasMovedOn()
         {
-            var phone = new Phone();
-            string printed = phone.Run(DayMovesOn(phone, "tap cDateTime", "ok"));
+            // 0: the agent runs in a process of its own, where no day has been drawn yet.
+            foreach (int day in new[] { DateTime.Now.Day % 28 + 1, 0 })
+            {
+                var phone = new Phone();
+                string printed = phone.Run(DayMovesOn(phone, day, "tap cDateTime", "ok"));
 
-            DateTime today = DateTime.Now;
-            Assert.Contains("[tile] updated /MainPage.xaml?datetime  isostore:/Shared/ShellContent/Tiles/datetime.jpg\n[agent] dateUpdate due in 00:30:00\n", printed);
-            Assert.Equal(today.Day, phone.Day);
-            Assert.Equal(new[] { today.ToString("yyyy年MM月"), today.Day.ToString(), today.DayOfWeek.ToString() }, Phone.DateImage());
+                DateTime today = DateTime.Now;
+                Assert.Contains("[tile] updated /MainPage.xaml?datetime  isostore:/Shared/ShellContent/Tiles/datetime.jpg\n[agent] dateUpdate due in 00:30:00\n", printed);
+                Assert.Equal(today.Day, phone.Day);
+                Assert.Equal(new[] { today.ToString("yyyy年MM月"), today.Day.ToString(), today.DayOfWeek.ToString() }, Phone.DateImage());
+            }
         }
 
         [Fact]
         public void AgentRemovesItsTaskWithNoDateTile()
         {
             var phone = new Phone();
-            string printed = phone.Run(DayMovesOn(phone, "tap cDateTime", "ok", "unpin /MainPage.xaml?datetime"));
+            string printed = phone.Run(DayMovesOn(phone, DateTime.Now.Day % 28 + 1, "tap cDateTime", "ok", "unpin /MainPage.xaml?datetime"));
 
             Assert.EndsWith("[tile] deleted /MainPage.xaml?datetime\n[agent] complete\n", printed);
             Assert.Equal(1, Phone.Count(printed, "[agent] complete"));
         }
 
         /// <summary>
-        /// The lines, then the agent's day moved on, then the agent run twice.
+        /// The lines, then the agent's day set to this day, then the agent run twice.
         /// </summary>
-        static IEnumerable<string> DayMovesOn(Phone phone, params string[] lines)
+        static IEnumerable<string> DayMovesOn(Phone phone, int day, params string[] lines)
         {
             foreach (string line in lines)
                 yield return line;
-            phone.Day = DateTime.Now.Day % 28 + 1;
+            phone.Day = day;
             yield return "agent";
             yield return "agent";
         }
