@@ -79,12 +79,14 @@ namespace DateUpdateScheduledTaskAgent
         private void BackWork()
         {
             // CreateImage builds Canvas and TextBlock elements and a WriteableBitmap, so it is
-            // queued on the UI dispatcher; it can still be waiting when the tile update below
-            // reads the image file.
+            // queued on the UI dispatcher; the tile update below waits until the image is saved.
+            var drawn = new System.Threading.ManualResetEvent(false);
             Deployment.Current.Dispatcher.BeginInvoke(delegate
             {
                 CreateImage();
+                drawn.Set();
             });
+            drawn.WaitOne();
             bool isOn = false;
             // 日付のタイルへのリンク
             var navi = new Uri("/MainPage.xaml?datetime", UriKind.Relative);
