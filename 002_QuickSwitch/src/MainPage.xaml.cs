@@ -68,6 +68,9 @@ namespace QuickSwitch
                 try
                 {
                     ScheduledActionService.Add(periodicTask);
+                    // This asks the scheduler to run the agent about one minute from now instead of
+                    // waiting for its normal period. It runs only right after a fresh registration.
+                    ScheduledActionService.LaunchForTest("dateUpdate", TimeSpan.FromMinutes(1));
                 }
                 catch (InvalidOperationException exception)
                 {
@@ -83,11 +86,6 @@ namespace QuickSwitch
                 {
                     // No User Action Required.
                 }
-
-                // This asks the scheduler to run the agent about one minute from now instead of
-                // waiting for its normal period. It runs only right after a fresh registration,
-                // and also when Add above failed and was caught.
-                ScheduledActionService.LaunchForTest("dateUpdate", TimeSpan.FromMinutes(1));
             }
         }
 
