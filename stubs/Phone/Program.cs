@@ -124,7 +124,7 @@ namespace Phone
                     {
                         // Back from a task's screen returns to the app's current page.
                         Launcher.Away = false;
-                        page.OnNavigatedTo(new System.Windows.Navigation.NavigationEventArgs());
+                        page.OnNavigatedTo(new System.Windows.Navigation.NavigationEventArgs { NavigationMode = System.Windows.Navigation.NavigationMode.Back });
                     }
                     else if (app.RootFrame.CanGoBack)
                         app.RootFrame.GoBack();

@@ -154,8 +154,15 @@ namespace System.Windows.Input
 
 namespace System.Windows.Navigation
 {
+    public enum NavigationMode
+    {
+        New,
+        Back
+    }
+
     public class NavigationEventArgs : EventArgs
     {
+        public NavigationMode NavigationMode { get; internal set; }
     }
 
     public class NavigatingCancelEventArgs : EventArgs

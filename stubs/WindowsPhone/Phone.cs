@@ -70,7 +70,7 @@ namespace Microsoft.Phone.Controls
             left.OnNavigatingFrom(new NavigatingCancelEventArgs());
             left.OnNavigatedFrom(new NavigationEventArgs());
             Content = back.Pop();
-            ((PhoneApplicationPage)Content).OnNavigatedTo(new NavigationEventArgs());
+            ((PhoneApplicationPage)Content).OnNavigatedTo(new NavigationEventArgs { NavigationMode = NavigationMode.Back });
         }
     }
 

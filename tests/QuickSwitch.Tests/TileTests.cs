@@ -9,8 +9,8 @@ namespace QuickSwitch.Tests
         public void WifiAndCellularTilesOpenTheirSettingsAndShowTheRadio()
         {
             string printed = new Phone().Run("click menuItemWifi", "click menuItemCellular",
-                "wifi on", "start /NavigationPage/WifiPage.xaml", "wifi off", "start /NavigationPage/WifiPage.xaml",
-                "cellular on", "start /NavigationPage/CellularPage.xaml", "cellular off", "start /NavigationPage/CellularPage.xaml");
+                "start /NavigationPage/WifiPage.xaml", "wifi on", "back", "start /NavigationPage/WifiPage.xaml", "wifi off", "back",
+                "start /NavigationPage/CellularPage.xaml", "cellular on", "back", "start /NavigationPage/CellularPage.xaml", "cellular off", "back");
 
             Assert.Contains("[settings] WiFi\n[tile] updated /NavigationPage/WifiPage.xaml On /Image/Wifi.png\n[exit]\n"
                 + "[settings] WiFi\n[tile] updated /NavigationPage/WifiPage.xaml Off /Image/Wifi.png\n[exit]\n"

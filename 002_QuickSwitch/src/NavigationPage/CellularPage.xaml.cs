@@ -17,8 +17,8 @@ namespace QuickSwitch
     {
         ConnectionSettingsTask task;
         /// <summary>
-        /// Opens the cellular settings on construction; the tile is refreshed when the page is
-        /// navigated to.
+        /// Opens the cellular settings on construction; the tile is refreshed when the user comes
+        /// back from them.
         /// </summary>
         public CellularPage()
         {
@@ -30,6 +30,9 @@ namespace QuickSwitch
 
         protected override void OnNavigatedTo(NavigationEventArgs e)
         {
+            // The first arrival comes as the settings open, before the user has switched anything.
+            if (e.NavigationMode == NavigationMode.New)
+                return;
            string state="Off";
             // Compared with false rather than tested directly, so any true value reads as "On".
             if(DeviceNetworkInformation.IsCellularDataEnabled!=false)

@@ -16,8 +16,8 @@ namespace QuickSwitch
     public partial class WifiPage : PhoneApplicationPage
     {
         /// <summary>
-        /// Opens the Wi-Fi settings on construction; the tile is refreshed when the page is
-        /// navigated to.
+        /// Opens the Wi-Fi settings on construction; the tile is refreshed when the user comes back
+        /// from them.
         /// </summary>
         public WifiPage()
         {
@@ -29,6 +29,9 @@ namespace QuickSwitch
 
         protected override void OnNavigatedTo(NavigationEventArgs e)
         {
+            // The first arrival comes as the settings open, before the user has switched anything.
+            if (e.NavigationMode == NavigationMode.New)
+                return;
             string state = "Off";
             if (DeviceNetworkInformation.IsWiFiEnabled != false)
             {
