@@ -40,8 +40,8 @@ namespace QuickSwitch
                 // Reading "Type" throws if the query string has other keys but no "Type" entry.
                 if (NavigationContext.QueryString["Type"] == "Yuer")
                 {
-                    // These keys are written only by the settings page; if it was never left, the
-                    // lookup throws because the key is missing.
+                    // MainPage stores these keys, with their defaults, each time it opens, and these
+                    // tiles are pinned from it, so the keys are there.
                     task.To = IsolatedStorageSettings.ApplicationSettings["YuerTo"] as string;
                     task.Body = IsolatedStorageSettings.ApplicationSettings["YuerBody"] as string;
                     task.Show();
