@@ -213,16 +213,16 @@ namespace DateUpdateScheduledTaskAgent
             }
 
             // 接続情報タイルへのリンク
-            var CFnavi = new Uri("/NavigationPage/WifiPage.xaml", UriKind.Relative);
+            var wifiNavi = new Uri("/NavigationPage/WifiPage.xaml", UriKind.Relative);
             // 接続情報タイルへのリンク
-            var NSnavi = new Uri("/NavigationPage/CellularPage.xaml", UriKind.Relative);
+            var cellularNavi = new Uri("/NavigationPage/CellularPage.xaml", UriKind.Relative);
             // タイルのデータを作る
             var Data = new StandardTileData();
             // 使用しているフォアグラウンドタイルのリストを取得
             foreach (var tile in ShellTile.ActiveTiles)
             {
                 // 使用するタイルが該当するかを確認
-                if (tile.NavigationUri == CFnavi)
+                if (tile.NavigationUri == wifiNavi)
                 {
                     // The Wi-Fi and cellular tiles share one data object, and Title is set again
                     // right before each Update, so a tile never receives the other tile's state.
@@ -230,7 +230,7 @@ namespace DateUpdateScheduledTaskAgent
                     // タイルを更新
                     tile.Update(Data);
                 }
-                else if (tile.NavigationUri == NSnavi)
+                else if (tile.NavigationUri == cellularNavi)
                 {
                     Data.Title = cellularState;
                     // タイルを更新

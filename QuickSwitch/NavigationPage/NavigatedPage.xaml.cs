@@ -24,7 +24,7 @@ namespace QuickSwitch
         /// Cleared after the first SMS is shown, so the next navigation to this page exits the app
         /// instead of composing again.
         /// </summary>
-        bool flag =true;
+        bool isFirstVisit =true;
 
         public NavigatedPage()
         {
@@ -34,8 +34,8 @@ namespace QuickSwitch
 
         protected override void OnNavigatedTo(NavigationEventArgs e)
         {
-            // Needs a query string and a true flag; any other arrival exits the app.
-            if (NavigationContext.QueryString.Count > 0 && flag != false)
+            // Needs a query string and a first visit; any other arrival exits the app.
+            if (NavigationContext.QueryString.Count > 0 && isFirstVisit)
             {
                 // Reading "Type" throws if the query string has other keys but no "Type" entry.
                 if (NavigationContext.QueryString["Type"] == "Yuer")
@@ -52,7 +52,7 @@ namespace QuickSwitch
                     task.Body = IsolatedStorageSettings.ApplicationSettings["LiuliangBody"] as string;
                     task.Show();
                 }
-                flag = false;
+                isFirstVisit = false;
 
             }
             else
