@@ -34,8 +34,7 @@ namespace QuickSwitch
             if (e.NavigationMode == NavigationMode.New)
                 return;
            string state="Off";
-            // Compared with false rather than tested directly, so any true value reads as "On".
-            if(DeviceNetworkInformation.IsCellularDataEnabled!=false)
+            if(DeviceNetworkInformation.IsCellularDataEnabled)
             {
                 state = "On";
             }

@@ -33,7 +33,7 @@ namespace QuickSwitch
             if (e.NavigationMode == NavigationMode.New)
                 return;
             string state = "Off";
-            if (DeviceNetworkInformation.IsWiFiEnabled != false)
+            if (DeviceNetworkInformation.IsWiFiEnabled)
             {
                 state = "On";
             }
