@@ -158,44 +158,39 @@ namespace DateUpdateScheduledTaskAgent
             time.FontSize = 75;
             // 曜日は見やすいサイズに
             week.FontSize = 25;
-            while (true)
+            // Every text block shares one white brush, so the text stays readable on any
+            // accent color.
+            month.Foreground = time.Foreground = week.Foreground = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.White);
+            month.Text = date.ToString("yyyy年MM月");
+            time.Text = date.Day.ToString();
+            // Saves the drawn day so OnInvoke can tell when the date changes, for example from
+            // 14 to 15.
+            day = date.Day;
+            week.Text = date.DayOfWeek.ToString();
+            Canvas.SetTop(month, 10);
+            Canvas.SetTop(time, 45);
+            Canvas.SetTop(week, 130);
+            back.Children.Add(month);
+            back.Children.Add(time);
+            back.Children.Add(week);
+            // Renders the canvas tree into a bitmap without it being on screen.
+            var wb = new WriteableBitmap(back, null);
+            using (var ISF = IsolatedStorageFile.GetUserStoreForApplication())
             {
-                // Every text block shares one white brush, so the text stays readable on any
-                // accent color.
-                var color = month.Foreground = time.Foreground = week.Foreground = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.White);
-                month.Text = date.ToString("yyyy年MM月");
-                time.Text = date.Day.ToString();
-                // Saves the drawn day so OnInvoke can tell when the date changes, for example from
-                // 14 to 15.
-                day = date.Day;
-                week.Text = date.DayOfWeek.ToString();
-                Canvas.SetTop(month, 10);
-                Canvas.SetTop(time, 45);
-                Canvas.SetTop(week, 130);
-                back.Children.Add(month);
-                back.Children.Add(time);
-                back.Children.Add(week);
-                // Renders the canvas tree into a bitmap without it being on screen.
-                var wb = new System.Windows.Media.Imaging.WriteableBitmap(back, null);
-                using (var ISF = IsolatedStorageFile.GetUserStoreForApplication())
+                var dir = "Shared/ShellContent/Tiles";
+                var path = dir + "/datetime.jpg";
+                // OpenFile below needs the folder to exist, so it is created on first use.
+                if (!ISF.DirectoryExists(dir))
                 {
-                    var dir = "Shared/ShellContent/Tiles";
-                    var path = dir + "/datetime.jpg";
-                    // OpenFile below needs the folder to exist, so it is created on first use.
-                    if (!ISF.DirectoryExists(dir))
-                    {
-                        ISF.CreateDirectory(dir);
-                    }
-                    // FileMode.Create replaces the previous image, so the tile only ever points to
-                    // one file.
-                    using (var iss = ISF.OpenFile(path, FileMode.Create))
-                    {
-                        // Saves at 173 by 173 to match the canvas, with quality 100.
-                        wb.SaveJpeg(iss, 173, 173, 0, 100);
-                    }
+                    ISF.CreateDirectory(dir);
                 }
-                // The loop body always runs exactly once.
-                break;
+                // FileMode.Create replaces the previous image, so the tile only ever points to
+                // one file.
+                using (var iss = ISF.OpenFile(path, FileMode.Create))
+                {
+                    // Saves at 173 by 173 to match the canvas, with quality 100.
+                    wb.SaveJpeg(iss, 173, 173, 0, 100);
+                }
             }
         }
 
