@@ -247,7 +247,7 @@ namespace QuickSwitch
                         {
                             StandardTileData standardTileData = new StandardTileData() { BackgroundImage = new Uri("/Image/NextMusic.png", UriKind.Relative) };
 
-                            ShellTile.Create(new Uri("/NavigationPage/Musicpage.xaml?NextMusic=true", UriKind.Relative), standardTileData);
+                            ShellTile.Create(new Uri("/NavigationPage/MusicPage.xaml?NextMusic=true", UriKind.Relative), standardTileData);
                         }
                     }
                     else if (MessageBox.Show("磁贴已经存在，是否删除？", "", MessageBoxButton.OKCancel) == MessageBoxResult.OK)

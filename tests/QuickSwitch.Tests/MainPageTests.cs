@@ -39,8 +39,8 @@ namespace QuickSwitch.Tests
         {
             string printed = new Phone().Run("tap cNextMusic", "ok", "tap cNextMusic", "ok", "tiles");
 
-            Assert.Contains("[tile] pinned /NavigationPage/Musicpage.xaml?NextMusic=true  /Image/NextMusic.png\n", printed);
-            Assert.EndsWith("[tile] deleted /NavigationPage/Musicpage.xaml?NextMusic=true\n", printed);
+            Assert.Contains("[tile] pinned /NavigationPage/MusicPage.xaml?NextMusic=true  /Image/NextMusic.png\n", printed);
+            Assert.EndsWith("[tile] deleted /NavigationPage/MusicPage.xaml?NextMusic=true\n", printed);
         }
 
         [Fact]

@@ -31,7 +31,7 @@ namespace QuickSwitch.Tests
         public void MusicTilesToggleTheMusicAndMoveToTheNextSong()
         {
             string printed = new Phone().Run("tap cMusic", "ok", "tap cNextMusic", "ok",
-                "start /NavigationPage/MusicPage.xaml?MusicControl=true", "start /NavigationPage/Musicpage.xaml?NextMusic=true",
+                "start /NavigationPage/MusicPage.xaml?MusicControl=true", "start /NavigationPage/MusicPage.xaml?NextMusic=true",
                 "start /NavigationPage/MusicPage.xaml?MusicControl=true");
 
             Assert.Matches("\\[tile\\] updated /NavigationPage/MusicPage.xaml\\?MusicControl=true 关闭 /Image/StopMusic.png\n\\[music\\] playing [abc]\n"
